@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Plain value settings for a spiral effect.
+/// </summary>
+public struct SpiralSettings {
+	public int numArms;
+	public int numPPA;
+	public float partSep;
+	public float turnDist;
+	public float vertDist;
+	public float originOffset;
+	public float turnSpeed;
+	public float fade;
+	public float size;
+}

@@ -1,0 +1,71 @@
+using UnityEngine;
+
+/// <summary>
+/// Single shuriken throw that fires without checking AllowFire itself.
+/// </summary>
+public class WeaponFireShot : Weapon {
+	
+	public float shurikenForce = 1500f;
+	
+	protected override float maxNumRounds
+	{
+		get
+		{
+			// Three rounds, each held for two seconds, before a reload is needed.
+			return 3;
+		}
+	}
+	protected override float fireDuration
+	{
+		get
+		{
+			return 2f;
+		}
+	}
+	protected override float reloadTime
+	{
+		get
+		{
+			return 2f;
+		}
+	}
+	
+	public override float minDelay
+	{
+		get
+		{
+			return 0.2f;
+		}
+	}
+	
+	public override string weaponName
+	{
+		get
+		{
+			return "Exploding Shuriken";
+		}
+	}
+	
+	public override int ID {
+		get{
+			return 5;
+		}
+	}
+
+	
+	/// <summary>
+	/// Spawns 3 units ahead on z, aims at the target and starts round counting.
+	/// </summary>
+	public override void Fire(Vector3 position , Vector3 targetPosition){
+		Vector3 throwPosStart = position;
+		throwPosStart = position;
+		throwPosStart.z += 3;
+		
+		GameObject ninjaStar = (GameObject) Instantiate(prefab, throwPosStart, prefab.transform.rotation);
+		
+		ninjaStar.transform.LookAt(targetPosition);
+		Debug.DrawRay(throwPosStart, targetPosition, Color.red, 3);
+		ninjaStar.rigidbody.AddForce(ninjaStar.transform.forward * shurikenForce);
+		StartCoroutine(ProcessFire());
+	}
+}
