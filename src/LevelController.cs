@@ -1017,7 +1017,6 @@ public class LevelController : MonoBehaviour {
             }
 
             this.UpdateScoreGui (goldBonus);
-            this.totalGold += currentGold;
 
             // A level past the stage's numberOfLevels ends the run with the summary. Otherwise the
             // next room is prepared and LevelEnd takes over the transition.
@@ -1091,7 +1090,7 @@ public class LevelController : MonoBehaviour {
             PlayerPrefs.SetInt ("playprefRoom", LevelDefinitions.currentLevel);
         }
 
-        // On a win, totalGold already includes currentGold, and currentGold is added again here.
+        // totalGold is the total loaded at Awake; currentGold is this run's gold.
         PlayerPrefs.SetInt ("playprefGold", this.totalGold + currentGold);
         PlayerPrefs.Save ();
 
