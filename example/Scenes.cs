@@ -456,7 +456,7 @@ public static class Scenes
 		WantedAnimation toss = Add<WantedAnimation>(Make("WantedAnimation", null, Vector3.zero));
 		toss.shurikenPrefabs = stars;
 		toss.delays = new[] { 0.5f, 1f };
-		toss.shurikenForce = 300f;
+		toss.shurikenForce = 600f;
 
 		GameObject gun = Make("Gun", null, new Vector3(8, 0, 0));
 		Make("firePos", gun.transform, new Vector3(0, 0, 1));
