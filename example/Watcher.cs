@@ -8,7 +8,8 @@ using UnityEngine;
 public class Watcher
 {
 	readonly Dictionary<object, string> seen = new Dictionary<object, string>(ReferenceEqualityComparer.Instance);
-	string scene, gui = "";
+	int scene;
+	string gui = "";
 
 	public void Frame(int count) {
 		for (int i = 0; i < count; i++) {
@@ -43,11 +44,11 @@ public class Watcher
 	}
 
 	void Poll() {
-		if (scene != Engine.LoadedScene) {
-			scene = Engine.LoadedScene;
+		if (scene != Engine.SceneLoads) {
+			scene = Engine.SceneLoads;
 			seen.Clear();
 			hiding.Clear();
-			Console.WriteLine("[scene] " + scene);
+			Console.WriteLine("[scene] " + Engine.LoadedScene);
 			return; // its objects have not started yet
 		}
 		foreach (UILabel label in Engine.All<UILabel>()) {

@@ -34,6 +34,7 @@ namespace UnityEngine
 		public static bool Echo;
 		public static int FrameCount { get; private set; }
 		public static string LoadedScene { get; private set; }
+		public static int SceneLoads { get; private set; }
 
 		internal static void Write(string line) {
 			Log.Add(line);
@@ -74,6 +75,7 @@ namespace UnityEngine
 				building = null;
 			}
 			LoadedScene = name;
+			SceneLoads++;
 			foreach (GameObject go in made)
 				if (!go.destroyed && go.activeInHierarchy)
 					foreach (Behaviour b in go.components.OfType<Behaviour>().ToArray()) Wake(b);
