@@ -283,8 +283,9 @@ public static class Scenes
 		lc.gameOverText = Add<GUIText>(Make("GUI_GameOverText", null, Vector3.zero));
 		lc.timerText = Add<GUIText>(Make("GUI_TimerText", null, Vector3.zero));
 		player.levelControllerObject = lcGo;
-		Add<GUIText>(Make("GUI_PlayAgain", null, Vector3.zero)).text = "Play Again";
-		Add<PlayAgain>(GameObject.Find("GUI_PlayAgain"));
+		GameObject playAgain = Make("GUI_PlayAgain", null, Vector3.zero);
+		Add<GUIText>(playAgain).text = "Play Again";
+		Add<PlayAgain>(playAgain);
 	}
 
 	/// <summary>Waypoints: name, action, position; the path's first point is where its ninja appears.</summary>
@@ -421,6 +422,15 @@ public static class Scenes
 		Add<WatchVideoAd>(Button("Summary_Watch_Video", summary, false, "GUI_Summary"));
 	}
 
+	static void TitleButton<T>(string name, Vector3 position) where T : ShurikenMenu {
+		T button = Add<T>(Make(name, null, position));
+		Box(button.gameObject, Vector3.zero, Vector3.one);
+		button.initialRotateFactor = 1f;
+		button.accelerationTime = 0.5f;
+		button.rotateFactor = 2f;
+		button.finalRotateTime = 1f;
+	}
+
 	// ---- LevelSelectScene: level buttons, and the title's shuriken buttons, doors and poster ----
 
 	static void LevelSelectScene() {
@@ -429,18 +439,10 @@ public static class Scenes
 		Add<AudioManager>(Make("AudioManager", null, Vector3.zero));
 		Add<LevelSelectMenu>(Make("LevelSelect", null, Vector3.zero));
 
-		ShurikenMenu start = Add<LoadLevel>(Make("Title_Start", null, new Vector3(-4, 0, 0)));
-		Add<BuyWeapons>(Make("Title_Weapons", null, new Vector3(-2, -2, 0)));
-		Add<LoadLeaderboard>(Make("Title_Leaderboard", null, new Vector3(2, -2, 0)));
-		Add<BuyShields>(Make("Title_Shields", null, new Vector3(4, -2, 0)));
-		foreach (ShurikenMenu menu in new[] { start, GameObject.Find("Title_Weapons").GetComponent<ShurikenMenu>(), GameObject.Find("Title_Leaderboard").GetComponent<ShurikenMenu>() }) {
-			menu.initialRotateFactor = 1f;
-			menu.accelerationTime = 0.5f;
-			menu.rotateFactor = 2f;
-			menu.finalRotateTime = 1f;
-		}
-		foreach (string name in new[] { "Title_Start", "Title_Weapons", "Title_Leaderboard", "Title_Shields" })
-			Box(GameObject.Find(name), Vector3.zero, Vector3.one);
+		TitleButton<LoadLevel>("Title_Start", new Vector3(-4, 0, 0));
+		TitleButton<BuyWeapons>("Title_Weapons", new Vector3(-2, -2, 0));
+		TitleButton<LoadLeaderboard>("Title_Leaderboard", new Vector3(2, -2, 0));
+		Box(Add<BuyShields>(Make("Title_Shields", null, new Vector3(4, -2, 0))).gameObject, Vector3.zero, Vector3.one);
 		Add<SwingingDoor>(Make("Door_L", null, new Vector3(-6, 0, 8), "Door")).openAngle = -90f;
 		Add<SwingingDoor>(Make("Door_R", null, new Vector3(6, 0, 8), "Door"));
 
