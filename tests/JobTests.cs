@@ -196,12 +196,15 @@ public class JobTests : GameTest
 		Assert.False(door.isPlaying);
 		Assert.True(music.isPlaying);
 		float time = Time.time;
-		Run(1f);
+		Run(2f);
 		Assert.Equal(time, Time.time);
+		Assert.Equal("Evil Ninjas are stealing your gold!", Text("CenterText"));
 		Click("GUI_Pause_Button");
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(LevelDefinitions.PAUSED);
 		Assert.True(door.isPlaying);
+		Run(0.6f);
+		Assert.Equal("Tap to Shoot!", Text("CenterText"));
 		lc.GameOver(false);
 		WaitForSummary();
 		Click("GUI_Pause_Button");
