@@ -138,6 +138,14 @@ public abstract class GameTest
 		return lc;
 	}
 
+	/// <summary>A game lost in that room, with its summary shown.</summary>
+	protected static LevelController LostIn(int level) {
+		LevelController lc = Room(level, "redLeft");
+		lc.GameOver(false);
+		WaitForSummary();
+		return lc;
+	}
+
 	protected static void WaitForSummary() {
 		Until(() => Find("Summary_Restart") != null, 5, "the summary");
 		Engine.Step();

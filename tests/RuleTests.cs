@@ -177,17 +177,13 @@ public class RuleTests : GameTest
 
 	[Fact]
 	public void ReplayRestartsContinuesOrOpensTheStore() {
-		LevelController lc = Room(4, "redLeft");
-		lc.GameOver(false);
-		WaitForSummary();
+		LevelController lc = LostIn(4);
 		Click("Summary_Restart");
 		Assert.Equal(1, LevelDefinitions.currentLevel);
 		Assert.True(Logged("GA event: game.restart"));
 
 		StoreInventory.TakeItem("continue.id", 3);
-		lc = Room(4, "redLeft");
-		lc.GameOver(false);
-		WaitForSummary();
+		lc = LostIn(4);
 		Click("Summary_Continue");
 		Assert.Equal("GUI_Store_ContinueUnavilable_BG", CurrentMenu.name);
 		Assert.Null(Find("Summary_Restart"));
@@ -200,9 +196,7 @@ public class RuleTests : GameTest
 		Assert.NotNull(Find("Store_Label_Remain"));
 
 		StoreInventory.GiveItem("continue.id", 3);
-		lc = Room(24, "redLeft");
-		lc.GameOver(false);
-		WaitForSummary();
+		lc = LostIn(24);
 		Click("Summary_Continue");
 		Assert.Equal(1, LevelDefinitions.currentLevel);
 		Assert.Equal(3, StoreInventory.GetItemBalance("continue.id"));
@@ -233,9 +227,7 @@ public class RuleTests : GameTest
 
 	[Fact]
 	public void ShareTextFollowsTheCounts() {
-		LevelController lc = Room(1, "redLeft");
-		lc.GameOver(false);
-		WaitForSummary();
+		LevelController lc = LostIn(1);
 		Click("Summary_Share_Twitter");
 		Run(0.1f);
 		Assert.True(Logged("[TWITTER] story posted: Gold: 0"));
