@@ -64,7 +64,6 @@ namespace UnityEngine
 	{
 		public Collider collider { get; internal set; }
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Vector3 relativeVelocity { get; internal set; }
 	}
 
 	public static class Physics
@@ -109,9 +108,8 @@ namespace UnityEngine
 						Send(all[i], "OnTriggerEnter", all[j]);
 						Send(all[j], "OnTriggerEnter", all[i]);
 					} else if ((a != null && !a.isKinematic) || (b != null && !b.isKinematic)) {
-						Vector3 relative = (a == null ? Vector3.zero : a.velocity) - (b == null ? Vector3.zero : b.velocity);
-						Send(all[i], "OnCollisionEnter", new Collision { collider = all[j], relativeVelocity = relative });
-						Send(all[j], "OnCollisionEnter", new Collision { collider = all[i], relativeVelocity = -relative });
+						Send(all[i], "OnCollisionEnter", new Collision { collider = all[j] });
+						Send(all[j], "OnCollisionEnter", new Collision { collider = all[i] });
 					}
 				}
 			touching = now;
@@ -309,7 +307,6 @@ namespace UnityEngine
 			bools[name] = value;
 			if (value) state = char.ToUpperInvariant(name[0]) + name.Substring(1);
 		}
-		public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { state = state }; }
 	}
 

@@ -501,7 +501,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { values[key] = value; }
 		public static float GetFloat(string key, float fallback) { object v; return values.TryGetValue(key, out v) && v is float ? (float)v : fallback; }
 		public static void SetFloat(string key, float value) { values[key] = value; }
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
 		public static void DeleteAll() { values.Clear(); }
 
 		public static void Save() {
