@@ -5,8 +5,8 @@ using UnityEngine;
 /// </summary>
 public class BuyShields : MonoBehaviour {
 	
-	void OnGUI () {
-		// Runs on every OnGUI pass, so a new looping tween is added each time.
+	void Start () {
+		// One looping tween keeps the button spinning.
 		iTween.RotateBy(gameObject, iTween.Hash("z",.25, "loopType", "loop", "easeType", "linear"));
 	}
 	

@@ -15,9 +15,8 @@ public class Door : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		originalPos = transform.localPosition;
-		// The target is always originalPos.z + openWidth, so with leftDirection false the door
-		// only moves if openWidth is negative; a positive width leaves it in place.
-		openZ = originalPos.z + openWidth;
+		// The door opens openWidth along +z, or along -z with leftDirection false.
+		openZ = leftDirection ? originalPos.z + openWidth : originalPos.z - openWidth;
 		
 	}
 	

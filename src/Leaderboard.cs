@@ -78,8 +78,13 @@ public class Leaderboard : MonoBehaviour {
 						}
 					} 
 
-					//user is logged in, but has no score yet
-					Social.ShowLeaderboardUI();
+					//user is logged in, but has no score yet, so a positive local score is posted
+					int localHighScore = PlayerPrefs.GetInt("playprefScore", 0);
+					if(localHighScore > 0) {
+						PostScoreUpdate(localHighScore);
+					} else {
+						Social.ShowLeaderboardUI();
+					}
 				} else {
 					// No entries came back, so any positive local score is posted; a score of 0 is
 					// never posted.

@@ -166,7 +166,7 @@ public class MyPlayer : MonoBehaviour
 			playerPosition.z += 3.0f;
 			Vector3 endPoint = hit.point;
 			throwVector = endPoint - playerPosition;
-			Debug.DrawRay(playerPosition, endPoint, Color.blue, 3.0f);
+			Debug.DrawRay(playerPosition, throwVector, Color.blue, 3.0f);
 			// The hit point itself is returned, not throwVector. Fire therefore gets a world
 			// point, and the offset math above only feeds the debug ray.
 			return hit.point;
@@ -179,7 +179,10 @@ public class MyPlayer : MonoBehaviour
 	{
 		// Takes one shield, then makes the player immune to shuriken for shieldDuration seconds.
 		numShields--;
-		shieldInventoryLabel.text = this.numShields.ToString ();
+		// Nothing assigns a shield count label, so the count is shown only where one exists.
+		if (shieldInventoryLabel != null) {
+			shieldInventoryLabel.text = this.numShields.ToString ();
+		}
 		shieldActive = true;
 		yield return new WaitForSeconds (shieldDuration);
 			
@@ -196,13 +199,13 @@ public class MyPlayer : MonoBehaviour
 				return;
 			}
 			Debug.Log ("YOU ARE HIT");
-			// Set before the shield check, so a blocked hit also stops further throws.
-			isDead = true;
 
+			// Only an unblocked hit kills the player and stops further throws.
 			if (!shieldActive) {
 				if (numShields > 0) {
 					StartCoroutine (UseShield ());
 				} else {
+					isDead = true;
 					levelController.GameOver (false);
 				}
 			}

@@ -5,7 +5,8 @@ public class NinjaShuriken : Shuriken {
 	public GameObject glow;
 	
 	// Use this for initialization
-	private void Start () {
+	protected override void Start () {
+		base.Start();
 		// Enemy stars never spawn the metal hit effect of the base class.
 		this.hasHitEffect = false;
 	}

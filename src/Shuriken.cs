@@ -25,7 +25,7 @@ public class Shuriken : MonoBehaviour {
 	}
 
 	// Use this for initialization
-	private void Start () {
+	protected virtual void Start () {
 		audioManager = FindObjectOfType<AudioManager>();
 
 		// Audio sources are told apart by clip name, so renaming a clip leaves its field null. The
@@ -79,7 +79,9 @@ public class Shuriken : MonoBehaviour {
 		
 		// Every collision ends the trail.
 		trailRenderer.GetComponent<TrailRenderer>().enabled = false;
-		Destroy(particleTrail.gameObject);
+		if (particleTrail != null) {
+			Destroy(particleTrail.gameObject);
+		}
 	}
 
 	/// <summary>

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Soomla.Store;
 using UnityEngine;
@@ -114,7 +115,24 @@ public class JobTests : GameTest
 		Run(2f);
 		Assert.True(deflected.GetComponent<NinjaShuriken>().isBenign);
 		Assert.Null(Find("Banner_PlayAgain(Clone)"));
+		GameObject grounded = (GameObject)Object.Instantiate(starPrefab, new Vector3(0, 1f, 20), Quaternion.identity);
+		grounded.GetComponent<Rigidbody>().velocity = new Vector3(0, -10, 0);
+		Run(0.2f);
+		Assert.True(Sound(grounded, "ShurikenHit").isPlaying);
+
+		Get<MyPlayer>("Player").numShields = 1;
 		GameObject star = (GameObject)Object.Instantiate(starPrefab, new Vector3(0, 2.5f, 8), Quaternion.identity);
+		star.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, -10);
+		Until(() => Logged("YOU ARE HIT"), 1, "the shielded hit");
+		star = (GameObject)Object.Instantiate(starPrefab, new Vector3(0, 2.5f, 4), Quaternion.identity);
+		star.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, -10);
+		Run(0.5f);
+		Assert.Null(Find("Banner_PlayAgain(Clone)"));
+		int thrown = Count("Shuriken(Clone)");
+		Tap(Aim);
+		Assert.Equal(thrown + 1, Count("Shuriken(Clone)"));
+		Run(1f);
+		star = (GameObject)Object.Instantiate(starPrefab, new Vector3(0, 2.5f, 8), Quaternion.identity);
 		star.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, -10);
 		Run(1f);
 		Assert.True(Logged("YOU ARE HIT"));
@@ -296,6 +314,13 @@ public class JobTests : GameTest
 		Click("GUI_Main_Leaderboard");
 		Assert.Equal(900, PlayerPrefs.GetInt("playprefScore"));
 		Assert.Equal("High Score: 900", Text("GUI_Main_Label_Score"));
+
+		Social.Reset();
+		GooglePlayGames.PlayGamesPlatform.Activate();
+		((Dictionary<string, long>)typeof(Social).GetMethod("Board", Any).Invoke(null, new object[] { "LEADERBOARD_ID_PLACEHOLDER" }))["rival"] = 800;
+		Click("GUI_Main_Leaderboard");
+		Social.LoadScores("LEADERBOARD_ID_PLACEHOLDER", scores => board = scores.Single(s => s.userID == Social.localUser.id).value);
+		Assert.Equal(900, board);
 	}
 
 	[Fact]
@@ -401,6 +426,8 @@ public class JobTests : GameTest
 	public void Job21_TitleShurikenButtons() {
 		LevelDefinitions.currentLevel = 5;
 		Load("LevelSelectScene");
+		Transform shields = Find("Title_Shields").transform;
+		iTween spin = shields.GetComponent<iTween>();
 		Transform button = Find("Title_Start").transform;
 		SwingingDoor door = Get<SwingingDoor>("Door_L");
 		Tap("Title_Start");
@@ -412,6 +439,8 @@ public class JobTests : GameTest
 		Assert.NotNull(button.GetComponent<iTween>());
 		Run(0.3f);
 		Assert.True(door.enter);
+		Assert.Same(spin, shields.GetComponent<iTween>());
+		Assert.NotEqual(0f, shields.rotation.eulerAngles.z);
 		Run(0.4f);
 		Assert.True(Get<Shuriken>("Wanted_Star_1").isStuck());
 		Assert.True(Get<Shuriken>("Wanted_Star_2").isStuck());
@@ -452,12 +481,15 @@ public class JobTests : GameTest
 
 	[Fact]
 	public void Job24_LevelSceneEffects() {
-		LevelController lc = Started();
+		LevelController lc = Load();
 		Transform room = Find("RoomA").transform;
+		room.FindChild("WallDoor_R").GetComponent<Door>().leftDirection = false;
+		Click("GUI_Main_Start");
 		Assert.Equal(10, room.FindChild("Lamp").GetComponent<MeshFilter>().mesh.vertices.Length);
 		Assert.Equal(24, room.FindChild("Lamp").GetComponent<MeshFilter>().mesh.triangles.Length);
 		Run(1f);
 		Assert.True(room.FindChild("WallDoor_L").localPosition.z > 16.5f);
+		Assert.True(room.FindChild("WallDoor_R").localPosition.z < 15.5f);
 
 		TweenCallback pulse = Get<TweenCallback>("GUI_Score_Label");
 		pulse.startTween();
