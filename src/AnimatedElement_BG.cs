@@ -174,6 +174,8 @@ public class AnimatedElement_BG : AnimatedGuiElement {
     void PlayAnimation(string id)
     {
         _accumTime = 0.0f;
+        // Real time is counted from here, not from the last frame this element ran.
+        _timeAtLastFrame = Time.realtimeSinceStartup;
     
         // id must be a clip name added in Awake.
         _currState = animation[id];

@@ -110,6 +110,8 @@ public class Gold : MonoBehaviour {
 		// Keeps the current height and takes only x and z from the drop point, so the fall starts
 		// where the gold was.
 		transform.position = newPosition;
+		// The fall keeps the drop z.
+		origZ = newPosition.z;
 		
 		hasDropped = dropped;
 	}

@@ -80,7 +80,7 @@ public class Gun : MonoBehaviour {
 			}
 			
 			else{
-				float distCovered = (Time.time - timeOfReset) * recoilRate;
+				float distCovered = (Time.time - timeOfReset) * resetRate;
 				
 				float fracJourney = distCovered / recoilDistance;
 				

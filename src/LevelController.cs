@@ -622,7 +622,7 @@ public class LevelController : MonoBehaviour {
         while (totalNinjasRemaining > 0 && gameActive) {
             yield return new WaitForSeconds(level.SpawnWait);
 
-            if (NinjasActive < totalNinjasRemaining) {
+            if (gameActive && NinjasActive < totalNinjasRemaining) {
 
                 try {
                     Strategy strat = RandomStrategy ();

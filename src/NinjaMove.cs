@@ -212,6 +212,7 @@ public class NinjaMove : Follower {
 		isClimbing = false;
 		
 		isJumping = true;
+		land = false;
 		
 		updateAction(NinjaAction.JUMP);
 		
@@ -354,7 +355,6 @@ public class NinjaMove : Follower {
 			transform.position += climbDirection * climbSpeed;
 		} else if(isJumping) {
 			// Inside LANDING_BUFFER units, the first frame sets land and later frames clear jump.
-			// land is never reset, so a second jump skips the land trigger.
 			if(Vector3.Distance(transform.position, new Vector3(nextWaypoint.position.x, nextWaypoint.position.y, nextWaypoint.position.z)) < LANDING_BUFFER) {
 				if(!land) {
 					animator.SetBool("land", true);

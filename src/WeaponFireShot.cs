@@ -64,7 +64,7 @@ public class WeaponFireShot : Weapon {
 		GameObject ninjaStar = (GameObject) Instantiate(prefab, throwPosStart, prefab.transform.rotation);
 		
 		ninjaStar.transform.LookAt(targetPosition);
-		Debug.DrawRay(throwPosStart, targetPosition, Color.red, 3);
+		Debug.DrawRay(throwPosStart, targetPosition - throwPosStart, Color.red, 3);
 		ninjaStar.rigidbody.AddForce(ninjaStar.transform.forward * shurikenForce);
 		StartCoroutine(ProcessFire());
 	}

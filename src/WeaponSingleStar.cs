@@ -66,7 +66,7 @@ public class WeaponSingleStar : Weapon {
 			GameObject ninjaStar = (GameObject) Instantiate(prefab, throwPosStart, prefab.transform.rotation);
 			
 			ninjaStar.transform.LookAt(targetPosition);
-			Debug.DrawRay(throwPosStart, targetPosition, Color.red, 3);
+			Debug.DrawRay(throwPosStart, targetPosition - throwPosStart, Color.red, 3);
 			ninjaStar.rigidbody.AddForce(ninjaStar.transform.forward * shurikenForce);
 			StartCoroutine(ProcessFire());
 		}
@@ -83,7 +83,7 @@ public class WeaponSingleStar : Weapon {
 				GameObject ninjaStar = (GameObject) Instantiate(prefab, throwPosStart, prefab.transform.rotation);
 			
 				ninjaStar.transform.LookAt(targetPosition);
-				Debug.DrawRay(throwPosStart, targetPosition, Color.red, 3);
+				Debug.DrawRay(throwPosStart, targetPosition - throwPosStart, Color.red, 3);
 				ninjaStar.rigidbody.AddForce(ninjaStar.transform.forward * shurikenForce);
 				StartCoroutine(ProcessFire());
 				yield return new WaitForSeconds(TIME_BETWEEN_SHOTS);
