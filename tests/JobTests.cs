@@ -109,31 +109,33 @@ public class JobTests : GameTest
 	public void Job07_ANinjaStarHitsThePlayer() {
 		LevelController lc = Started();
 		GameObject starPrefab = lc.availableNinjaPrefabValues[0].GetComponent<NinjaMove>().starPrefab;
-		GameObject deflected = (GameObject)Object.Instantiate(starPrefab, new Vector3(0, 2.5f, 20), Quaternion.identity);
-		deflected.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, -10);
+		System.Func<Vector3, Vector3, GameObject> enemyStar = (position, velocity) => {
+			GameObject thrownStar = (GameObject)Object.Instantiate(starPrefab, position, Quaternion.identity);
+			thrownStar.GetComponent<Rigidbody>().velocity = velocity;
+			return thrownStar;
+		};
+		Vector3 towardPlayer = new Vector3(0, 0, -10);
+		GameObject deflected = enemyStar(new Vector3(0, 2.5f, 20), towardPlayer);
 		Tap(new Vector3(640, 360, 0));
 		Run(2f);
 		Assert.True(deflected.GetComponent<NinjaShuriken>().isBenign);
 		Assert.Null(Find("Banner_PlayAgain(Clone)"));
-		GameObject grounded = (GameObject)Object.Instantiate(starPrefab, new Vector3(0, 1f, 20), Quaternion.identity);
-		grounded.GetComponent<Rigidbody>().velocity = new Vector3(0, -10, 0);
+		GameObject grounded = enemyStar(new Vector3(0, 1f, 20), new Vector3(0, -10, 0));
 		Run(0.2f);
 		Assert.True(Sound(grounded, "ShurikenHit").isPlaying);
 
 		Get<MyPlayer>("Player").numShields = 1;
-		GameObject star = (GameObject)Object.Instantiate(starPrefab, new Vector3(0, 2.5f, 8), Quaternion.identity);
-		star.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, -10);
+		enemyStar(new Vector3(0, 2.5f, 8), towardPlayer);
 		Until(() => Logged("YOU ARE HIT"), 1, "the shielded hit");
-		star = (GameObject)Object.Instantiate(starPrefab, new Vector3(0, 2.5f, 4), Quaternion.identity);
-		star.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, -10);
+		enemyStar(new Vector3(0, 2.5f, 4), towardPlayer);
 		Run(0.5f);
 		Assert.Null(Find("Banner_PlayAgain(Clone)"));
 		int thrown = Count("Shuriken(Clone)");
 		Tap(Aim);
 		Assert.Equal(thrown + 1, Count("Shuriken(Clone)"));
 		Run(1f);
-		star = (GameObject)Object.Instantiate(starPrefab, new Vector3(0, 2.5f, 8), Quaternion.identity);
-		star.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, -10);
+		Engine.Log.Clear();
+		enemyStar(new Vector3(0, 2.5f, 8), towardPlayer);
 		Run(1f);
 		Assert.True(Logged("YOU ARE HIT"));
 		Assert.NotNull(Find("Banner_PlayAgain(Clone)"));
