@@ -10,7 +10,7 @@ public class AdService : MonoBehaviour {
 	void Awake (){
 		// Built in Awake because Unity calls OnEnable right after Awake and before Start, so the
 		// list must already hold the service for that first forward.
-		activeService = (IAdService)new ChartboostAdService(this);
+		activeService = new ChartboostAdService(this);
 		adServices.Add(activeService);
 	}
 	

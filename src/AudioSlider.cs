@@ -11,7 +11,7 @@ public class AudioSlider : MonoBehaviour
     // Use this for initialization
 	void Start ()
 	{
-	    am = FindObjectOfType<AudioManager>() as AudioManager;
+	    am = FindObjectOfType<AudioManager>();
 	    slider = GetComponent<UISlider>();
     }
 

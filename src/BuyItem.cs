@@ -10,10 +10,10 @@ public class BuyItem : MonoBehaviour {
 	void Start () {
 	    // Both services are found by GameObject name; a missing one is logged and its field stays
 	    // null.
-	    GameObject myStoreService = GameObject.Find("MyStoreService") as GameObject;
+	    GameObject myStoreService = GameObject.Find("MyStoreService");
         if (myStoreService != null)
         {
-            store = myStoreService.GetComponent<StoreService>() as StoreService;
+            store = myStoreService.GetComponent<StoreService>();
             if (store == null)
             {
                 Debug.LogError("Error getting store service, no StoreService type on MyStoreService GO");
@@ -25,10 +25,10 @@ public class BuyItem : MonoBehaviour {
         }
         
         // we need to check if the timed add is visible or not
-        GameObject myAdService = GameObject.Find("MyAdService") as GameObject;
+        GameObject myAdService = GameObject.Find("MyAdService");
         if (myAdService != null)
         {
-            adService = myAdService.GetComponent<AdService>() as AdService;
+            adService = myAdService.GetComponent<AdService>();
             if (adService == null)
             {
                 Debug.LogError("Error getting adService, no IAdService type on MyAdService GO");

@@ -9,7 +9,7 @@ public class GuiButtonSound : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        am = FindObjectOfType<AudioManager>() as AudioManager;
+        am = FindObjectOfType<AudioManager>();
 	}
 
     private void OnClick()

@@ -195,9 +195,7 @@ public class LevelController : MonoBehaviour {
         public void PreWarm () {
             lighting.enabled = true;
             room.SetActive (true);
-            GameObject newGold = (GameObject) Instantiate (goldPrefab, 
-                                                           goldPosition.position, 
-                                                           Quaternion.identity);
+            Instantiate (goldPrefab, goldPosition.position, Quaternion.identity);
         }
 
         public void EnableRoom() {
@@ -578,7 +576,7 @@ public class LevelController : MonoBehaviour {
                 } else {
                     // this strategy is no longer available
                     activeStrategies.RemoveAt(index);
-                    double p_prime = entry.Value / (double) activeStrategies.Count;
+                    double p_prime = entry.Value / activeStrategies.Count;
                     for (int i = 0, len = activeStrategies.Count; i < len; i++) {
                         KeyValuePair<Strategy, double> curPair = activeStrategies.ElementAt(i);
                         activeStrategies[i] = new KeyValuePair<Strategy,double> ( curPair.Key, curPair.Value + p_prime );
@@ -694,8 +692,7 @@ public class LevelController : MonoBehaviour {
             // the window closes, so a gold kill outside a combo still adds scoreIncrement times
             // the last combo count.
             UpdateScoreGui (points + (scoreIncrement * bonusHits));
-            string ninjaMsg = totalNinjasRemaining + " Ninjas Remain";
-            ninjaRemText.text = ninjaMsg;
+            ninjaRemText.text = totalNinjasRemaining + " Ninjas Remain";
             if(ninjaRemTween != null) {
                 ninjaRemTween.startTween();
             }
@@ -923,8 +920,7 @@ public class LevelController : MonoBehaviour {
         foreach( KeyValuePair<string, int> ninjaRemain in this.ninjasRemaining ) {
             this.totalNinjasRemaining += ninjaRemain.Value;
         }
-        string ninjaMsg = this.totalNinjasRemaining + " Ninjas Remain";
-        this.ninjaRemText.text = ninjaMsg;
+        this.ninjaRemText.text = this.totalNinjasRemaining + " Ninjas Remain";
  
         // Clears the per-type active counts so StrategyAction.Run re-adds each type at 0 for the
         // new level.
@@ -987,13 +983,8 @@ public class LevelController : MonoBehaviour {
         gameActive = false;
 
         // Play time rounds up to whole seconds. Example: 12.2 s counts as 13.
-        int playTime = Mathf.CeilToInt(Time.time - levelStartTime) ;
-        
         stageCompleteTime = Mathf.CeilToInt(Time.time - levelStartTime);
         totalTime += stageCompleteTime;
-
-        string ninjasKilled = "Ninjas Killed: " + this.totalNinjasKilled;
-        string shurikensThrown = "Shurikens thrown: ";
 
         LevelEnd le = this.GetComponent<LevelEnd>();
         le.enabled = true;
@@ -1119,8 +1110,7 @@ public class LevelController : MonoBehaviour {
         this.paths.transform.position = pathTrans;
 
         LevelDefinitions.currentLevel++;
-        LevelController.Delayed ld = StandardSpawn;
-        StartCoroutine(GameStart(ld));
+        StartCoroutine(GameStart(StandardSpawn));
     }
 
     private class LevelDefinition {
@@ -1168,13 +1158,13 @@ public class LevelController : MonoBehaviour {
                 Hashtable strategy = jo.ToObject<Hashtable> ();
                 string strategyName = (string) entry.Key;
 
-                if (availableStrats.ContainsKey ((string)entry.Key)) {
+                if (availableStrats.ContainsKey (strategyName)) {
                     activeStrategies.Add 
                         (new KeyValuePair<Strategy,double>(
                             new Strategy( availableStrats[strategyName]),
                             (double) strategy["odds"]));
                 } else {
-                    Debug.LogError ("Error extracting active strategy for level: " + level.Name + " strategy: " + (string)entry.Key
+                    Debug.LogError ("Error extracting active strategy for level: " + level.Name + " strategy: " + strategyName
                         + " does not exist in available strategies.");
                 }
             }
@@ -1300,7 +1290,7 @@ public class LevelController : MonoBehaviour {
             foreach (StrategyAction strat in s.actions) {
                 actions.Add( (StrategyAction) strat.Clone ());
             }
-            name = new string (s.name.ToCharArray());
+            name = s.name;
             available = s.available;
         }
 

@@ -81,8 +81,7 @@ public class MyPlayer : MonoBehaviour
 		// The decision is taken on press and held until release. A release with no matching press
 		// reuses the last decision.
 		if(Input.GetMouseButtonDown(0)) {
-			Vector3 poHeight = Input.mousePosition;
-			allowThrow = AllowThrow(poHeight);
+			allowThrow = AllowThrow(Input.mousePosition);
 		}
 		if (Input.GetMouseButtonUp(0) && allowThrow) {
 			Vector3 swipeVector = calculateThrowDirectionVector(Input.mousePosition);
@@ -130,7 +129,7 @@ public class MyPlayer : MonoBehaviour
 				crossHair.transform.localScale);
 		}
 		
-		crossHair.GetComponent<UISprite>().MarkAsChanged();
+		crossHair.MarkAsChanged();
 	}
 	
 	/// <summary>
@@ -175,7 +174,7 @@ public class MyPlayer : MonoBehaviour
 		return throwVector;
 	}
 
-	private System.Collections.IEnumerator UseShield ()
+	private IEnumerator UseShield ()
 	{
 		// Takes one shield, then makes the player immune to shuriken for shieldDuration seconds.
 		numShields--;

@@ -355,7 +355,7 @@ public class NinjaMove : Follower {
 			transform.position += climbDirection * climbSpeed;
 		} else if(isJumping) {
 			// Inside LANDING_BUFFER units, the first frame sets land and later frames clear jump.
-			if(Vector3.Distance(transform.position, new Vector3(nextWaypoint.position.x, nextWaypoint.position.y, nextWaypoint.position.z)) < LANDING_BUFFER) {
+			if(Vector3.Distance(transform.position, nextWaypoint.position) < LANDING_BUFFER) {
 				if(!land) {
 					animator.SetBool("land", true);
 					land = true;

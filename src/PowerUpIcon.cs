@@ -14,7 +14,6 @@ public class PowerUpIcon : MonoBehaviour {
 		
 		Vector3 rot = transform.localRotation.eulerAngles;
 		rot.y += iconRotSpeed * Time.deltaTime;
-		Quaternion angleAngle = Quaternion.Euler(rot);
-		transform.localRotation = angleAngle;
+		transform.localRotation = Quaternion.Euler(rot);
 	}
 }

@@ -24,6 +24,6 @@ public class WantedAnimation : MonoBehaviour {
 		yield return new WaitForSeconds(delay);
 		Debug.Log ("throwing shuriken, time: " + Time.time);
 		// Applies a single force along the object's forward axis; the object needs a rigidbody.
-		shurikenPrefab.rigidbody.AddForce(shurikenPrefab.transform.forward * shurikenForce);                                  ;
+		shurikenPrefab.rigidbody.AddForce(shurikenPrefab.transform.forward * shurikenForce);
 	}
 }

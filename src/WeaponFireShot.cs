@@ -58,7 +58,6 @@ public class WeaponFireShot : Weapon {
 	/// </summary>
 	public override void Fire(Vector3 position , Vector3 targetPosition){
 		Vector3 throwPosStart = position;
-		throwPosStart = position;
 		throwPosStart.z += 3;
 		
 		GameObject ninjaStar = (GameObject) Instantiate(prefab, throwPosStart, prefab.transform.rotation);

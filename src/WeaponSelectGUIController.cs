@@ -63,7 +63,7 @@ public class WeaponSelectGUIController : MonoBehaviour {
 	private void HideMenu() {
 		foreach(var item in weaponGUIMap) {
 			if(!item.Key.Equals(ACTIVE_WEAPON_GUI)) {
-				GameObject go = item.Value as GameObject;
+				GameObject go = item.Value;
 				if(go != null) {
 					go.SetActive(false);
 				}
@@ -80,7 +80,7 @@ public class WeaponSelectGUIController : MonoBehaviour {
 		Debug.LogError("Showing Menu");
 		foreach(var item in weaponGUIMap) {
 			Debug.LogError("Shwoing item : " + item.Key);
-			GameObject go = item.Value as GameObject;
+			GameObject go = item.Value;
 			if(go != null) {
 				go.SetActive(true);
 				//update the sprite with the default weapon's texture

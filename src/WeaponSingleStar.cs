@@ -58,7 +58,6 @@ public class WeaponSingleStar : Weapon {
 	
 	public override void Fire(Vector3 position , Vector3 targetPosition){
 		Vector3 throwPosStart = position;
-		throwPosStart = position;
 		throwPosStart.z += 3;
 
 		// Checks AllowFire itself, so a reload can start from here.

@@ -55,7 +55,6 @@ public class WeaponTripleShot : Weapon {
 	
 	public override void Fire(Vector3 position , Vector3 targetPosition){
 		Vector3 throwPosStart = position;
-		throwPosStart = position;
 		throwPosStart.z += 3;
 		
 		// These literals set the spread; ANGLE_BETWEEN_SHOTS is not read.
