@@ -49,11 +49,11 @@ public class Leaderboard : MonoBehaviour {
 	private void CheckScore() {
 		if(levelController != null) {
 			//check the leaderboard if it exists
-			Social.LoadScores("LEADERBOARD_ID_PLACEHOLDER", (score1) => {
+			Social.LoadScores("LEADERBOARD_ID_PLACEHOLDER", (scores) => {
 
 				//loop through scores to find the local user's score
-				if(score1.Length > 0) {
-					foreach(var player in score1) {
+				if(scores.Length > 0) {
+					foreach(var player in scores) {
 						if(player.userID.Equals(Social.localUser.id)) {
 							gameCenterScore = player.value;
 							int savedHighScore = PlayerPrefs.GetInt("playprefScore", 0);

@@ -771,14 +771,14 @@ public class LevelController : MonoBehaviour {
 
         element.gameObject.SetActive (true);
 
-        UILabel ageLabel = element.gameObject.GetComponent<UILabel>();
-        if (ageLabel == null) {
+        UILabel storyLabel = element.gameObject.GetComponent<UILabel>();
+        if (storyLabel == null) {
             yield break;
         }
-        ageLabel.text = String.Empty;
+        storyLabel.text = String.Empty;
         for (int i = 0; i < story.Length; i++) {
 
-            ageLabel.text = story [i];
+            storyLabel.text = story [i];
             element.Show();
             yield return new WaitForSeconds(delay);
 
@@ -818,16 +818,16 @@ public class LevelController : MonoBehaviour {
 
         element.text = text;
 
-        AnimatedGuiElement age = element.gameObject.GetComponent<AnimatedGuiElement>();
-        if (age != null) {
-            age.Show ();
+        AnimatedGuiElement animatedElement = element.gameObject.GetComponent<AnimatedGuiElement>();
+        if (animatedElement != null) {
+            animatedElement.Show ();
         }
 
         if (screenTime > 0.0f) {
             yield return new WaitForSeconds (screenTime);
 
-            if (age != null) {
-                age.Hide ();
+            if (animatedElement != null) {
+                animatedElement.Hide ();
             } else {
                 element.gameObject.SetActive (false);
             }
