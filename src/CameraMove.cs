@@ -24,7 +24,7 @@ public class CameraMove : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// The destination is 40 units further along world z.
-		endPos = transform.position + new Vector3 (0, 0, 40);
+		endPos = transform.position + new Vector3 (0, 0, Constants.ROOM_TRANSLATION_Z);
 		direction = (endPos - transform.position).normalized;
 
 		lc = GameObject.FindGameObjectWithTag("LevelController").GetComponent<LevelController>();
@@ -46,7 +46,7 @@ public class CameraMove : MonoBehaviour {
 	public void setMoving() {
 		isMoving = true;
 		startMoveTime = Time.time;
-		endPos = transform.position + new Vector3(0, 0, 40);
+		endPos = transform.position + new Vector3(0, 0, Constants.ROOM_TRANSLATION_Z);
 		if(audioFootstepSlow != null) {
 			audioFootstepSlow.Play();
 		}

@@ -110,7 +110,7 @@ public class LevelController : MonoBehaviour {
     private int highScore;
     private int highStage;
     private int totalGold;
-    private Vector3 roomOffset = new Vector3 (0.0f, 0.0f, 40f);
+    private Vector3 roomOffset = new Vector3 (0.0f, 0.0f, Constants.ROOM_TRANSLATION_Z);
 
     private bool summaryVisible = false;
 
@@ -137,12 +137,12 @@ public class LevelController : MonoBehaviour {
     private bool bonusActive = false;
     private int bonusHits = 0;
     private bool newHit = false;
-    private float bonusTime = 1.0f;
+    private float bonusTime = Constants.BONUS_TIME;
     private float levelStartTime;
-    private float powerUpChance = 0.1f;
+    private float powerUpChance = Constants.POWER_UP_CHANCE;
 	private GameObject mainScore;
 
-    private int goldRemaining = 5;
+    private int goldRemaining = Constants.STARTING_GOLD;
 
     /// <summary>
     /// One of the two reusable rooms. It holds the room's light, its wall doors and exit doors, and
@@ -372,12 +372,12 @@ public class LevelController : MonoBehaviour {
         this.roomA = GameObject.Find ("RoomA");
         // Room B sits one room offset, 40 units in z, ahead of room A. This matches roomOffset.
         Vector3 roomBPos = roomA.transform.position;
-        roomBPos.z += 40.0f;
+        roomBPos.z += Constants.ROOM_TRANSLATION_Z;
         this.roomB = (GameObject) Instantiate(this.roomPrefab, roomBPos, this.roomPrefab.transform.localRotation);
 
         this.lightA = GameObject.Find ("Lighting/centerLight").GetComponent<Light> ();
         Vector3 lightBPos = this.lightA.transform.position;
-        lightBPos.z += 40.0f;
+        lightBPos.z += Constants.ROOM_TRANSLATION_Z;
         this.lightB = ((GameObject) Instantiate(this.lightPrefab, lightBPos, Quaternion.identity)).GetComponent<Light> ();
         this.lightB.enabled = false;
 
@@ -455,7 +455,7 @@ public class LevelController : MonoBehaviour {
 
             AnimatedGuiElement story = GameObject.Find ("GUI_Main_Story").GetComponent<AnimatedGuiElement> ();
             if (story != null) {
-                StartCoroutine (DisplayAnimatedStory (story, Constants.MAIN_STORY, 2.5f, true));
+                StartCoroutine (DisplayAnimatedStory (story, Constants.MAIN_STORY, Constants.MAIN_STORY_DELAY, true));
             }
 
             this.inGameGuiList = new List<GameObject> ();
@@ -489,13 +489,13 @@ public class LevelController : MonoBehaviour {
             StartCoroutine (DisplayStory ());
         } else {
             // Start Tip Text updating w/ a new tip
-            StartCoroutine(UpdateGuiText(tipText, Constants.GUI_TIPS[LevelDefinitions.tipId], 1.5f));
+            StartCoroutine(UpdateGuiText(tipText, Constants.GUI_TIPS[LevelDefinitions.tipId], Constants.GUI_TIP_DELAY));
             LevelDefinitions.tipId++;
             LevelDefinitions.tipId = LevelDefinitions.tipId % Constants.GUI_TIPS.Length;
 
             // Updating High Score Text
             if (highScore != 0) {
-                IEnumerator en = UpdateGuiText (tipText, "High Score " + highScore, 2f);
+                IEnumerator en = UpdateGuiText (tipText, "High Score " + highScore, Constants.GUI_HIGH_SCORE_DELAY);
                 StartCoroutine (StartDelayed (en, 3.0f));
             }
         }
@@ -649,7 +649,7 @@ public class LevelController : MonoBehaviour {
 
             if (ninjaType.Equals ("gold")) {
                 // mystery ninja
-                points += 500;
+                points += Constants.BONUS_NINJA_POINTS;
                 StartCoroutine (ShowBonusText (position, "BONUS!", audioGameBonusGoldCling));
                 if (audioGoldSuck != null) {
                     audioGoldSuck.Play ();
@@ -667,11 +667,11 @@ public class LevelController : MonoBehaviour {
                 if (action == NinjaMove.NinjaAction.JUMP) {
                     isSpecialHit = true;
                     StartCoroutine (ShowBonusText (position, "HANGTIME!", audioGameBonusGoldCling));
-                    points += 500;
+                    points += Constants.BONUS_HANGTIME_POINTS;
                 } else if (collider.gameObject.name.Equals ("Head")) {
                     isSpecialHit = true;
                     StartCoroutine (ShowBonusText (position, "HEADSHOT!", audioGameBonusGoldCling));
-                    points += 500;
+                    points += Constants.BONUS_HEADSHOT_POINTS;
                 }
 
                 // Starts a combo window on the first kill. Each later kill inside the window
@@ -760,7 +760,7 @@ public class LevelController : MonoBehaviour {
 
         foreach (string line in currentStage.story) {
             centerText.text = line;
-            yield return new WaitForSeconds (1.50f);
+            yield return new WaitForSeconds (Constants.STORY_DELAY);
         }
 
         centerText.text = String.Empty;
@@ -787,7 +787,7 @@ public class LevelController : MonoBehaviour {
             }
 
             element.Hide ();
-            yield return new WaitForSeconds (1.5f);
+            yield return new WaitForSeconds (Constants.GUI_FADE_DELAY);
             
         }
     }
@@ -800,11 +800,11 @@ public class LevelController : MonoBehaviour {
         score += points;
         scoreText.text = (score + "pts.");
 
-        if (points >= 100 && scoreTween != null) {
+        if (points >= Constants.MIN_POINTS_TO_CAUSE_TWEEN && scoreTween != null) {
             scoreTween.startTween ();
         }
 
-        if (points >= 200) {
+        if (points >= Constants.MIN_POINTS_TO_CAUSE_BURST) {
             scoreText.particleSystem.Play ();
         }
     }
@@ -927,7 +927,7 @@ public class LevelController : MonoBehaviour {
         this.ninjasActiveByType.Clear ();
         this.activeStrategies = LevelDefinition.findActiveStrategies(this.level);
 
-        goldRemaining = 5;
+        goldRemaining = Constants.STARTING_GOLD;
 
         this.activeRoom.EnableRoom();
     }
@@ -958,7 +958,7 @@ public class LevelController : MonoBehaviour {
         // firstPlay is cleared here, after GameStart has waited StartWait.
         if (!LevelDefinitions.firstPlay) {
             string roomText = "Room " + LevelDefinitions.currentLevel;
-            StartCoroutine (UpdateGuiText (centerText, roomText, 1.5f));
+            StartCoroutine (UpdateGuiText (centerText, roomText, Constants.GUI_ROOM_LABEL_DELAY));
         } else {
             LevelDefinitions.firstPlay = false;
         }
@@ -1004,7 +1004,7 @@ public class LevelController : MonoBehaviour {
             }
 
             if (this.audioGoldSuck != null) {
-                this.audioGoldSuck.PlayDelayed (1.7f);
+                this.audioGoldSuck.PlayDelayed (Constants.AUDIO_GOLD_SUCK_DELAY);
             }
 
             this.UpdateScoreGui (goldBonus);
@@ -1032,9 +1032,9 @@ public class LevelController : MonoBehaviour {
             
             // The banner's completion is what Update polls to show the GAME OVER summary.
             bannerPlayAgain = (BannerSprite)Instantiate (bannerSprite, 
-                                                         new Vector3 (3.0f, 4.0f, player.gameObject.transform.position.z + 1.5f),
+                                                         new Vector3 (Constants.END_LEVEL_BANNER_STARTX, Constants.END_LEVEL_BANNER_Y, player.gameObject.transform.position.z + Constants.SPRITE_GUI_OFFSET_Z),
                                                          Quaternion.identity);
-            bannerPlayAgain.endPos = new Vector3 (9.0f, 4.0f, player.gameObject.transform.position.z + 1.5f);
+            bannerPlayAgain.endPos = new Vector3 (Constants.END_LEVEL_BANNER_ENDX, Constants.END_LEVEL_BANNER_Y, player.gameObject.transform.position.z + Constants.SPRITE_GUI_OFFSET_Z);
             this.UpdateSavedData ();
         }
     }

@@ -35,7 +35,7 @@ public class LoadLevel : ShurikenMenu {
 	
 	IEnumerator StartGame() {
 		yield return new WaitForSeconds(2);
-		LevelDefinitions.currentLevel = 1;
+		LevelDefinitions.currentLevel = LevelDefinitions.STARTING_LEVEL;
 		Application.LoadLevel("Level_1_Scene");
 	}
 }

@@ -139,7 +139,7 @@ public class MyPlayer : MonoBehaviour
 	private IEnumerator FadeCrosshair()
 	{
 		this.crossHairActive = false;
-		yield return new WaitForSeconds(1);
+		yield return new WaitForSeconds(Constants.GUI_CROSSHAIR_DURATION);
 		
 		// If nobody called ShowCrosshair() whilst we where waiting
 		if (!this.crossHairActive)
@@ -158,11 +158,11 @@ public class MyPlayer : MonoBehaviour
 		Ray touchLocation = Camera.main.ScreenPointToRay(targetPosition);
 		RaycastHit hit;
 		//apply raycast to objects in scene
-		if (Physics.Raycast(touchLocation, out hit, 50.0f))
+		if (Physics.Raycast(touchLocation, out hit, Constants.MAX_RAY_DIST))
 		{
 			Vector3 playerPosition = transform.position;
 			//apply z offset to player
-			playerPosition.z += 3.0f;
+			playerPosition.z += Constants.SHURIKEN_Z_OFFSET;
 			Vector3 endPoint = hit.point;
 			throwVector = endPoint - playerPosition;
 			Debug.DrawRay(playerPosition, throwVector, Color.blue, 3.0f);

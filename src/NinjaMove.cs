@@ -16,7 +16,7 @@ public class NinjaMove : Follower {
 	private GameObject player;
 	
 	public GameObject starPrefab;
-	public float shurikenStrength = 750f;
+	public float shurikenStrength = Constants.SHURIKEN_HIT_STRENGTH;
 	public float shurikenForce = 500f;
 	private Vector3 ninjaStarRelativePos = new Vector3(0.0f, 2.5f, 2f);
 	

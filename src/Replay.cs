@@ -28,7 +28,7 @@ public class Replay : MonoBehaviour {
 	void OnClick () {
 
 		if(!isContinue || LevelDefinitions.currentLevel + 1 > LevelDefinitions.STAGE_DOJO.numberOfLevels) {
-			LevelDefinitions.currentLevel = 1;
+			LevelDefinitions.currentLevel = LevelDefinitions.STARTING_LEVEL;
 			GA.API.Design.NewEvent ("game.restart");
 			MetricDefinitions.incRestarts();
 			ReloadGame();

@@ -111,7 +111,7 @@ public class StoreService : MonoBehaviour
 		if(firstPlay == 0) {
 			Debug.Log("Soomla: This is the first time playing. The player will receive continues.");
 			PlayerPrefs.SetInt("playprefFirstPlay",1);
-			StoreInventory.GiveItem(CONTINUE_ID, 3);
+			StoreInventory.GiveItem(CONTINUE_ID, Constants.STARTING_NUM_CONTINUES);
 		}
 		
 		

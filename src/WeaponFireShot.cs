@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class WeaponFireShot : Weapon {
 	
-	public float shurikenForce = 1500f;
+	public float shurikenForce = Constants.SHURIKEN_INITIAL_FORCE;
 	
 	protected override float maxNumRounds
 	{
@@ -48,7 +48,7 @@ public class WeaponFireShot : Weapon {
 	
 	public override int ID {
 		get{
-			return 5;
+			return Constants.WEAPON_ID_EXPLODING_SHURIKEN;
 		}
 	}
 
@@ -58,7 +58,7 @@ public class WeaponFireShot : Weapon {
 	/// </summary>
 	public override void Fire(Vector3 position , Vector3 targetPosition){
 		Vector3 throwPosStart = position;
-		throwPosStart.z += 3;
+		throwPosStart.z += Constants.SHURIKEN_Z_OFFSET;
 		
 		GameObject ninjaStar = (GameObject) Instantiate(prefab, throwPosStart, prefab.transform.rotation);
 		

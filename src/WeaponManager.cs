@@ -42,7 +42,7 @@ public class WeaponManager : MonoBehaviour {
 		GameObject ninjaStars = (GameObject) Instantiate(Resources.Load<GameObject>("Prefab_WeaponShuriken"));
 		Weapon singleStar = ninjaStars.GetComponent<WeaponSingleStar>();
 		// An inventory of -1 marks the basic shuriken apart from the counted weapons.
-		singleStar.inventory = -1;
+		singleStar.inventory = Constants.WEAPON_INF_AMMO;
 		
 		GameObject tripleShot = (GameObject) Instantiate(Resources.Load<GameObject>("Prefab_WeaponTripleShot"));
 		WeaponTripleShot triple = tripleShot.GetComponent<WeaponTripleShot>();

@@ -8,7 +8,7 @@ public class WeaponSingleStar : Weapon {
 	private const float TIME_BETWEEN_SHOTS = 0.1f;
 	private const int NUMBER_OF_SHOTS_IN_BURST = 3;
 	
-	public float shurikenForce = 1500f;
+	public float shurikenForce = Constants.SHURIKEN_INITIAL_FORCE;
 
 	protected override float maxNumRounds
 	{
@@ -52,13 +52,13 @@ public class WeaponSingleStar : Weapon {
 	public override int ID
 	{
 		get{
-			return 1;
+			return Constants.WEAPON_ID_SHURIKEN;
 		}
 	}
 	
 	public override void Fire(Vector3 position , Vector3 targetPosition){
 		Vector3 throwPosStart = position;
-		throwPosStart.z += 3;
+		throwPosStart.z += Constants.SHURIKEN_Z_OFFSET;
 
 		// Checks AllowFire itself, so a reload can start from here.
 		if(AllowFire()){

@@ -6,7 +6,7 @@ using UnityEngine;
 public class WeaponTripleShot : Weapon {
 	public const float ANGLE_BETWEEN_SHOTS = 1f;
 	
-	public float shurikenForce = 1500f;
+	public float shurikenForce = Constants.SHURIKEN_INITIAL_FORCE;
 
 	protected override float maxNumRounds
 	{
@@ -49,13 +49,13 @@ public class WeaponTripleShot : Weapon {
 	public override int ID
 	{
 		get{
-			return 3;
+			return Constants.WEAPON_ID_TRIPLE_SHOT;
 		}
 	}
 	
 	public override void Fire(Vector3 position , Vector3 targetPosition){
 		Vector3 throwPosStart = position;
-		throwPosStart.z += 3;
+		throwPosStart.z += Constants.SHURIKEN_Z_OFFSET;
 		
 		// These literals set the spread; ANGLE_BETWEEN_SHOTS is not read.
 		float[] angles = {-1, 0, 1};
