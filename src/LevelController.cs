@@ -1154,8 +1154,7 @@ public class LevelController : MonoBehaviour {
 
             List<KeyValuePair<Strategy,double>> activeStrategies = new List<KeyValuePair<Strategy, double>>();
             foreach (DictionaryEntry entry in level.ActiveStrategies) {
-                JObject jo = (JObject)entry.Value;
-                Hashtable strategy = jo.ToObject<Hashtable> ();
+                Hashtable strategy = ((JObject) entry.Value).ToObject<Hashtable> ();
                 string strategyName = (string) entry.Key;
 
                 if (availableStrats.ContainsKey (strategyName)) {
@@ -1181,15 +1180,12 @@ public class LevelController : MonoBehaviour {
             
             foreach( DictionaryEntry entry in level.ActiveNinjas ) {
                 string ninjaType = (string) entry.Key;
-                JObject jo = (JObject) entry.Value;
-                Hashtable ninja = jo.ToObject<Hashtable>();
+                Hashtable ninja = ((JObject) entry.Value).ToObject<Hashtable>();
                 if (ninja.ContainsKey("activePaths")) {
-                    JObject jo2 = (JObject)ninja["activePaths"];
-                    Hashtable activePaths = jo2.ToObject<Hashtable>();
+                    Hashtable activePaths = ((JObject) ninja["activePaths"]).ToObject<Hashtable>();
                     List<KeyValuePair<Transform,double>> tmp = new List<KeyValuePair<Transform, double>>();
                     foreach( DictionaryEntry path in activePaths ) {
-                        JObject jo3 = (JObject) path.Value;
-                        Hashtable p = jo3.ToObject<Hashtable>();
+                        Hashtable p = ((JObject) path.Value).ToObject<Hashtable>();
                         tmp.Add (new KeyValuePair<Transform, double>
                                  ( availablePaths[(string)path.Key], (double) p["odds"]));
                     }
@@ -1224,12 +1220,10 @@ public class LevelController : MonoBehaviour {
             Dictionary<string, Strategy> strategyMap = new Dictionary<string, Strategy>();
             foreach( DictionaryEntry entry in this.strategies ){
                 string strategyName = (string)entry.Key;
-                JObject jo = (JObject) entry.Value;
-                Hashtable strategy = jo.ToObject<Hashtable>();
+                Hashtable strategy = ((JObject) entry.Value).ToObject<Hashtable>();
 
                 if ( strategy.ContainsKey("activeNinjas")) {
-                    JObject jo1 = (JObject) strategy["activeNinjas"];
-                    Hashtable activeNinjas = jo1.ToObject<Hashtable>();
+                    Hashtable activeNinjas = ((JObject) strategy["activeNinjas"]).ToObject<Hashtable>();
                     List<StrategyAction> stratActions = new List<StrategyAction>();
                     foreach( DictionaryEntry activeNinja in activeNinjas ) {
                         string ninjaType = (string) activeNinja.Key;
@@ -1238,16 +1232,13 @@ public class LevelController : MonoBehaviour {
                                 + " ninjaType: " + ninjaType + " not found!");
                         } else {
                         
-                            JObject jo2 = (JObject) activeNinja.Value;
-                            Hashtable ninja = jo2.ToObject<Hashtable>();
+                            Hashtable ninja = ((JObject) activeNinja.Value).ToObject<Hashtable>();
                             if (ninja.ContainsKey("activePaths")) {
-                                JObject jo3 = (JObject)ninja["activePaths"];
-                                Hashtable paths = jo3.ToObject<Hashtable>();
+                                Hashtable paths = ((JObject) ninja["activePaths"]).ToObject<Hashtable>();
                                 foreach( DictionaryEntry path in paths ) {
                                     string pathname = (string) path.Key;
                                     if ( availablePaths.ContainsKey (pathname) ) {
-                                        JObject jo4 = (JObject) path.Value;
-                                        Hashtable thisPath = jo4.ToObject<Hashtable>();
+                                        Hashtable thisPath = ((JObject) path.Value).ToObject<Hashtable>();
                                         long thisDelay = 0;
                                         if (thisPath.ContainsKey ("delay")) {
                                             thisDelay = (long) thisPath["delay"];
