@@ -65,11 +65,11 @@ public class Gun : MonoBehaviour {
 				transform.position = Vector3.Lerp (resetPos, recoilPos, fracJourney);	
 				
 				
-				float distCovered2 = (Time.time - timeOfRecoil) * recoilAngleRate;
+				float angleCovered = (Time.time - timeOfRecoil) * recoilAngleRate;
 				
-				float fracJourney2 = distCovered2 / Vector3.Distance(resetAngles, recoilAngles);
+				float fracAngle = angleCovered / Vector3.Distance(resetAngles, recoilAngles);
 				
-				transform.eulerAngles = Vector3.Slerp (resetAngles, recoilAngles, fracJourney2);	
+				transform.eulerAngles = Vector3.Slerp (resetAngles, recoilAngles, fracAngle);	
 
 				// Switches phase once within res of the end point, so res must be larger than the
 				// step covered per physics tick.
@@ -86,11 +86,11 @@ public class Gun : MonoBehaviour {
 				
 				transform.position = Vector3.Lerp (recoilPos, resetPos, fracJourney);	
 
-				float distCovered2 = (Time.time - timeOfReset) * recoilAngleRate;
+				float angleCovered = (Time.time - timeOfReset) * recoilAngleRate;
 				
-				float fracJourney2 = distCovered2 / Vector3.Distance(recoilAngles, resetAngles);
+				float fracAngle = angleCovered / Vector3.Distance(recoilAngles, resetAngles);
 				
-				transform.eulerAngles = Vector3.Slerp (recoilAngles, resetAngles, fracJourney2);	
+				transform.eulerAngles = Vector3.Slerp (recoilAngles, resetAngles, fracAngle);	
 
 				if(Vector3.Distance(transform.position, resetPos) < res){
 					recoiling = true;
