@@ -156,9 +156,8 @@ public class NinjaMove : Follower {
 		if(grabPos.childCount == 0) {
 			gold = g;
 			gold.hasDropped = false;
-			Vector3 pos = new Vector3(0.0f, 0.0f, 0.0f);
 			gold.transform.parent = grabPos.transform;
-			gold.transform.localPosition = pos;
+			gold.transform.localPosition = Vector3.zero;
 			hasGold = true;
 		}
 	}
